@@ -44,6 +44,16 @@ namespace OptimizingProjectLength_Library
             this.DecodeChromsome();
         }      
 
+        /// <summary>
+        /// A bred individual: the same set-up, but with the given chromosome instead of a random one.
+        /// </summary>
+        public Individual(Population ParentPopulation, string Chromosome) : this(ParentPopulation, 0)
+        {
+            _chromosome = Chromosome;
+            _random = new System.Random();
+            this.DecodeChromsome();
+        }
+
         public int[] JobsLength { get { return _jobs; } }
         public int NormalLenght { get { return _normalLenghtTotal; } }
         public int ShortenLenght { get { return _shortenLegthTotal; } }
