@@ -72,7 +72,8 @@ namespace OptimizingProjectLength_Library
             {
                 // Gene i occupies bits i * Precision up to (i + 1) * Precision - 1 of the string.
                 _Chromosome = _chromosome.Substring(i * _parentPopulation.Precision, _parentPopulation.Precision);
-                _jobs[i] = _binaryChromosome.DecodeChromosome(_Chromosome);
+                // A gene above its task's allowed shortening counts as that allowed shortening.
+                _jobs[i] = Math.Min(_binaryChromosome.DecodeChromosome(_Chromosome), _parentPopulation.NormalLenght[i] - _parentPopulation.ShortenLength[i]);
             }
         }
 
@@ -88,9 +89,8 @@ namespace OptimizingProjectLength_Library
             _punishment = 0;
             for (int i = 0; i < _jobs.Length; i++)
             {
-                // Mutation and crossover can push a gene above the allowed shortening, so this
-                // length may fall below ShortenLength or even below zero; the cost applies no
-                // limit.
+                // DecodeChromsome limits each gene to the allowed shortening, so this length never
+                // falls below ShortenLength.
                 _currentLength[i] = _parentPopulation.NormalLenght[i] - _jobs[i];
                 _punishment += _jobs[i] * _parentPopulation.Costs[i];               
             }
@@ -108,7 +108,7 @@ namespace OptimizingProjectLength_Library
                 _criticalPath[2] = _currentLength[0] + _currentLength[1] + _currentLength[2] + _currentLength[3] + _currentLength[6] + _currentLength[8] + _currentLength[10] + _currentLength[13];
                 _criticalPath[3] = _currentLength[0] + _currentLength[1] + _currentLength[2] + _currentLength[3] + _currentLength[6] + _currentLength[8] + _currentLength[11] + _currentLength[13];
                 _criticalPath[4] = _currentLength[0] + _currentLength[1] + _currentLength[2] + _currentLength[5] + _currentLength[8] + _currentLength[10] + _currentLength[13];
-                _criticalPath[5] = _currentLength[1] + _currentLength[2] + _currentLength[5] + _currentLength[8] + _currentLength[11] + _currentLength[13];
+                _criticalPath[5] = _currentLength[0] + _currentLength[1] + _currentLength[2] + _currentLength[5] + _currentLength[8] + _currentLength[11] + _currentLength[13];
                 
             }
             else

@@ -141,7 +141,7 @@ namespace OptimizingProjectLength_Library
             string chormosome = _binaryChromosome.UniformCrossOver(this[ParentA].Chromosome, this[ParentB].Chromosome);            
 
             //randomly mutate the new individual
-            if (_random.Next(4) == 3) chormosome = Mutate(chormosome);
+            if (_random.NextDouble() < _mutationPercent) chormosome = Mutate(chormosome);
             
             // The weakest individual is overwritten in place, so the population size stays fixed.
             this[Child] = new Individual(this, chormosome);
