@@ -19,7 +19,10 @@ namespace OptimizingProjectLength_Library
         private int _normalLenghtTotal = 0;
         private int _shortenLegthTotal = 0;
 
-        public Individual(Population ParentPopulation, int Seed)
+        /// <summary>
+        /// The set-up both public constructors share; each then supplies the chromosome.
+        /// </summary>
+        private Individual(Population ParentPopulation)
         {
             _parentPopulation = ParentPopulation;
             // Each task takes Precision bits, so a gene holds values from 0 to 2^Precision - 1;
@@ -27,7 +30,11 @@ namespace OptimizingProjectLength_Library
             _binaryChromosome = new GeneticOperators.BinaryChromosome(_parentPopulation.Precision, Convert.ToInt32(Math.Pow(2, _parentPopulation.Precision) - 1), 0);                        
             _currentLength = new int[_parentPopulation.NormalLenght.Length];
             _jobs = new int[_parentPopulation.NormalLenght.Length];
+            for (int i = 0; i < _jobs.Length; i++) _normalLenghtTotal += _parentPopulation.NormalLenght[i];
+        }
 
+        public Individual(Population ParentPopulation, int Seed) : this(ParentPopulation)
+        {
             _chromosome = this.Chromosome;
             _random = new System.Random(Seed);
 
@@ -38,7 +45,6 @@ namespace OptimizingProjectLength_Library
                 // ShortenLength inclusive, e.g. 10 and 7 give 0 to 3.
                 _chromosome += _binaryChromosome.CreateChromosome(_random.Next(_parentPopulation.NormalLenght[i] - _parentPopulation.ShortenLength[i] + 1));
             }            
-            for (int i = 0; i < _jobs.Length; i++) _normalLenghtTotal += _parentPopulation.NormalLenght[i];
 
             // Fills JobsLength so it is usable before CalculatePunishment runs.
             this.DecodeChromsome();
@@ -47,7 +53,7 @@ namespace OptimizingProjectLength_Library
         /// <summary>
         /// A bred individual: the same set-up, but with the given chromosome instead of a random one.
         /// </summary>
-        public Individual(Population ParentPopulation, string Chromosome) : this(ParentPopulation, 0)
+        public Individual(Population ParentPopulation, string Chromosome) : this(ParentPopulation)
         {
             _chromosome = Chromosome;
             _random = new System.Random();

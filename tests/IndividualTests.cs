@@ -18,7 +18,7 @@ namespace OptimizingProjectLength_Library.Tests
             return chromosome;
         }
 
-        private static Individual Costed(Population population, string chromosome)
+        public static Individual Costed(Population population, string chromosome)
         {
             Individual individual = new Individual(population, chromosome);
             individual.CalculatePunishment();

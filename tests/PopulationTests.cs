@@ -94,10 +94,8 @@ namespace OptimizingProjectLength_Library.Tests
 
             individual.Mutate();
 
-            Individual recosted = new Individual(population, individual.Chromosome);
-            recosted.CalculatePunishment();
             Assert.Equal(1, DifferingBits(before, individual.Chromosome));
-            Assert.Equal(recosted.Punishment, individual.Punishment);
+            Assert.Equal(IndividualTests.Costed(population, individual.Chromosome).Punishment, individual.Punishment);
             Assert.Equal(1, DifferingBits(before, population.Mutate(before)));
         }
 
