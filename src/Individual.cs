@@ -35,7 +35,6 @@ namespace OptimizingProjectLength_Library
 
         public Individual(Population ParentPopulation, int Seed) : this(ParentPopulation)
         {
-            _chromosome = this.Chromosome;
             _random = new System.Random(Seed);
 
             _chromosome = "";
@@ -73,13 +72,13 @@ namespace OptimizingProjectLength_Library
 
         private void DecodeChromsome()
         {
-            string _Chromosome = "";
+            string gene = "";
             for (int i = 0; i < _jobs.Length; i++)
             {
                 // Gene i occupies bits i * Precision up to (i + 1) * Precision - 1 of the string.
-                _Chromosome = _chromosome.Substring(i * _parentPopulation.Precision, _parentPopulation.Precision);
+                gene = _chromosome.Substring(i * _parentPopulation.Precision, _parentPopulation.Precision);
                 // A gene above its task's allowed shortening counts as that allowed shortening.
-                _jobs[i] = Math.Min(_binaryChromosome.DecodeChromosome(_Chromosome), _parentPopulation.NormalLenght[i] - _parentPopulation.ShortenLength[i]);
+                _jobs[i] = Math.Min(_binaryChromosome.DecodeChromosome(gene), _parentPopulation.NormalLenght[i] - _parentPopulation.ShortenLength[i]);
             }
         }
 
