@@ -85,7 +85,7 @@ namespace OptimizingProjectLength_Library
         //with the crossover of the other two.
         public void Selection()
         {           
-            int r1, r2, r3, rt,rl,rd;   
+            int r1, r2, r3, weakest,parentB,parentA;   
             // Runs SelectionPercent times PopulationSize tournaments per generation; each needs at
             // least three individuals or the loops below never end.
             for (int i = 0; i < _selectionPercent * _populationSize; i++)
@@ -108,27 +108,27 @@ namespace OptimizingProjectLength_Library
                 // never overwritten.
                 if (this[r1].Punishment >= this[r2].Punishment && this[r1].Punishment >= this[r3].Punishment)
                 {
-                    rt = r1;
-                    rd = r2;
-                    rl = r3;
+                    weakest = r1;
+                    parentA = r2;
+                    parentB = r3;
                 }
                 else if (this[r2].Punishment >= this[r1].Punishment && this[r2].Punishment >= this[r3].Punishment)
                 {
-                    rt = r2;
-                    rd = r1;
-                    rl = r3;
+                    weakest = r2;
+                    parentA = r1;
+                    parentB = r3;
                 }
                 else
                 {
-                    rt = r3;
-                    rd = r1;
-                    rl = r2;
+                    weakest = r3;
+                    parentA = r1;
+                    parentB = r2;
                 }
 
 
                 //replace the weakest one with the crossover
                 //of the other two
-                CrossOver(rt, rd, rl);
+                CrossOver(weakest, parentA, parentB);
             }
             // Recomputes every cost and the best index once all replacements for this generation
             // are done.
